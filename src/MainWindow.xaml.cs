@@ -1,0 +1,106 @@
+using System;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Text.RegularExpressions;
+
+namespace WpfApplication1
+{
+    /// <summary>
+    /// MainWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+
+        string ToUtf8(string input)
+        {
+            try
+            {
+                string newStr = input.Replace("[", "").Replace("]", "").Replace("<<", "").Replace(">>", "");
+                Char[] cs = { ',' };
+                string[] arr = newStr.Split(cs);
+
+                byte[] chars = new byte[arr.Length];
+                for (int i = 0; i < arr.Length; i++)
+                {
+                    // An empty element, as in "[]" or after a trailing comma, returns the input
+                    // unchanged.
+                    if (string.IsNullOrEmpty(arr[i]))
+                        return input;
+                    int v = int.Parse(arr[i]);
+                    if (v>256 || v<0)
+                    {
+                        return input;
+                    }
+                    chars[i] = byte.Parse(arr[i]);
+                }
+
+                return Encoding.UTF8.GetString(chars);
+            }catch(Exception )
+            {
+                return input;
+            }
+        }
+
+        private void textBox1_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+                string str = textBox1.Text;
+                // Whitespace and line breaks are removed first so that a byte list split across
+                // lines still matches.
+                str = Regex.Replace(str, @"\r\n|\s+", "");
+                MatchCollection mc = Regex.Matches(str, @"\[[\d,]*\]|<<[\d,]*>>");
+
+                for (int i = 0; i < mc.Count; i++)
+                {
+                    str = str.Replace(mc[i].Value, "\"" + ToUtf8(mc[i].Value) + "\"");
+                }
+                // This starts each error report on its own line.
+                textBox2.Text = str.Replace("错误报告", "\r\n错误报告");
+            }catch(Exception ex)
+            {
+                textBox2.Text = ex.Message;
+            }
+        }
+
+        private void textBox3_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+                string strServerTime = textBox3.Text;
+                // The epoch is shifted to local time, so the result shows as a local date-time.
+                DateTime FIXED_DATE = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 01, 01));
+                // Appending seven zeros multiplies the seconds by 10^7, turning them into
+                // 100-nanosecond ticks; "60" becomes 600000000 ticks, which is one minute.
+                var ServerTicks = Int64.Parse(strServerTime + "0000000");
+                TimeSpan toNow = new TimeSpan(ServerTicks);
+                DateTime TargetTime = FIXED_DATE.Add(toNow);
+                textBox4.Text = TargetTime.ToString();
+            }catch(Exception )
+            { }
+        }
+
+        private void textBox4_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+                // This uses the same local epoch as the handler above, so the two directions
+                // agree.
+                DateTime FIXED_DATE = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 01, 01));
+                TimeSpan ts = DateTime.Parse(textBox4.Text).Subtract(FIXED_DATE);
+                string ts2time = ts.Ticks.ToString();
+                // Dropping the last seven digits turns ticks back into whole seconds and truncates
+                // any fraction; 600000000 becomes "60".
+                ts2time = ts2time.Substring(0, ts2time.Length - 7);
+                textBox3.Text = ts2time;
+            }
+            catch (Exception )
+            { }
+        }
+    }
+}
