@@ -73,13 +73,13 @@ namespace WpfApplication1
             try
             {
                 string strServerTime = textBox3.Text;
-                // The epoch is shifted to local time, so the result shows as a local date-time.
-                DateTime FIXED_DATE = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 01, 01));
+                // The result is shifted to local time for its own date, so it shows as a local date-time.
+                DateTime FIXED_DATE = new DateTime(1970, 01, 01, 0, 0, 0, DateTimeKind.Utc);
                 // Appending seven zeros multiplies the seconds by 10^7, turning them into
                 // 100-nanosecond ticks; "60" becomes 600000000 ticks, which is one minute.
                 var ServerTicks = Int64.Parse(strServerTime + "0000000");
                 TimeSpan toNow = new TimeSpan(ServerTicks);
-                DateTime TargetTime = FIXED_DATE.Add(toNow);
+                DateTime TargetTime = FIXED_DATE.Add(toNow).ToLocalTime();
                 textBox4.Text = TargetTime.ToString();
             }catch(Exception )
             { }
@@ -89,10 +89,10 @@ namespace WpfApplication1
         {
             try
             {
-                // This uses the same local epoch as the handler above, so the two directions
+                // This uses the same UTC epoch as the handler above, so the two directions
                 // agree.
-                DateTime FIXED_DATE = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 01, 01));
-                TimeSpan ts = DateTime.Parse(textBox4.Text).Subtract(FIXED_DATE);
+                DateTime FIXED_DATE = new DateTime(1970, 01, 01, 0, 0, 0, DateTimeKind.Utc);
+                TimeSpan ts = DateTime.Parse(textBox4.Text).ToUniversalTime().Subtract(FIXED_DATE);
                 string ts2time = ts.Ticks.ToString();
                 // Dropping the last seven digits turns ticks back into whole seconds and truncates
                 // any fraction; 600000000 becomes "60".
