@@ -68,8 +68,14 @@ namespace WpfApplication1
             }
         }
 
+        // Set while one time box writes the other, so that the other's handler does not write back
+        // over the text being typed.
+        bool updating;
+
         private void textBox3_TextChanged(object sender, TextChangedEventArgs e)
         {
+            if (updating)
+                return;
             try
             {
                 string strServerTime = textBox3.Text;
@@ -80,13 +86,17 @@ namespace WpfApplication1
                 var ServerTicks = Int64.Parse(strServerTime + "0000000");
                 TimeSpan toNow = new TimeSpan(ServerTicks);
                 DateTime TargetTime = FIXED_DATE.Add(toNow).ToLocalTime();
+                updating = true;
                 textBox4.Text = TargetTime.ToString();
+                updating = false;
             }catch(Exception )
             { }
         }
 
         private void textBox4_TextChanged(object sender, TextChangedEventArgs e)
         {
+            if (updating)
+                return;
             try
             {
                 // This uses the same UTC epoch as the handler above, so the two directions
@@ -97,7 +107,9 @@ namespace WpfApplication1
                 // Dropping the last seven digits turns ticks back into whole seconds and truncates
                 // any fraction; 600000000 becomes "60".
                 ts2time = ts2time.Substring(0, ts2time.Length - 7);
+                updating = true;
                 textBox3.Text = ts2time;
+                updating = false;
             }
             catch (Exception )
             { }
