@@ -87,7 +87,8 @@ namespace WpfApplication1
                 TimeSpan toNow = new TimeSpan(ServerTicks);
                 DateTime TargetTime = FIXED_DATE.Add(toNow).ToLocalTime();
                 updating = true;
-                textBox4.Text = TargetTime.ToString();
+                // An empty box parses as 0 with the zeros appended, so it clears the date instead.
+                textBox4.Text = string.IsNullOrEmpty(strServerTime) ? "" : TargetTime.ToString();
                 updating = false;
             }catch(Exception )
             { }
