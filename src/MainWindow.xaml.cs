@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -58,6 +59,9 @@ namespace WpfApplication1
 
                 for (int i = 0; i < mc.Count; i++)
                 {
+                    // Replace swaps every copy at once, so a list seen before is not quoted again.
+                    if (mc.Cast<Match>().Take(i).Any(m => m.Value == mc[i].Value))
+                        continue;
                     str = str.Replace(mc[i].Value, "\"" + ToUtf8(mc[i].Value) + "\"");
                 }
                 // This starts each error report on its own line.
