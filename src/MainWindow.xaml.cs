@@ -22,8 +22,7 @@ namespace WpfApplication1
             try
             {
                 string newStr = input.Replace("[", "").Replace("]", "").Replace("<<", "").Replace(">>", "");
-                Char[] cs = { ',' };
-                string[] arr = newStr.Split(cs);
+                string[] arr = newStr.Split(',');
 
                 byte[] chars = new byte[arr.Length];
                 for (int i = 0; i < arr.Length; i++)
