@@ -24,7 +24,7 @@ namespace WpfApplication1
                 string newStr = input.Replace("[", "").Replace("]", "").Replace("<<", "").Replace(">>", "");
                 string[] arr = newStr.Split(',');
 
-                byte[] chars = new byte[arr.Length];
+                byte[] bytes = new byte[arr.Length];
                 for (int i = 0; i < arr.Length; i++)
                 {
                     // An empty element, as in "[]" or after a trailing comma, returns the input
@@ -36,10 +36,10 @@ namespace WpfApplication1
                     {
                         return input;
                     }
-                    chars[i] = byte.Parse(arr[i]);
+                    bytes[i] = byte.Parse(arr[i]);
                 }
 
-                return Encoding.UTF8.GetString(chars);
+                return Encoding.UTF8.GetString(bytes);
             }catch(Exception )
             {
                 return input;
