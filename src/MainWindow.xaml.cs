@@ -87,8 +87,8 @@ namespace WpfApplication1
                 // Appending seven zeros multiplies the seconds by 10^7, turning them into
                 // 100-nanosecond ticks; "60" becomes 600000000 ticks, which is one minute.
                 var ServerTicks = Int64.Parse(strServerTime + "0000000");
-                TimeSpan toNow = new TimeSpan(ServerTicks);
-                DateTime TargetTime = FIXED_DATE.Add(toNow).ToLocalTime();
+                TimeSpan sinceEpoch = new TimeSpan(ServerTicks);
+                DateTime TargetTime = FIXED_DATE.Add(sinceEpoch).ToLocalTime();
                 updating = true;
                 // An empty box parses as 0 with the zeros appended, so it clears the date instead.
                 textBox4.Text = string.IsNullOrEmpty(strServerTime) ? "" : TargetTime.ToString();
@@ -107,12 +107,12 @@ namespace WpfApplication1
                 // agree.
                 DateTime FIXED_DATE = new DateTime(1970, 01, 01, 0, 0, 0, DateTimeKind.Utc);
                 TimeSpan ts = DateTime.Parse(textBox4.Text).ToUniversalTime().Subtract(FIXED_DATE);
-                string ts2time = ts.Ticks.ToString();
+                string timestamp = ts.Ticks.ToString();
                 // Dropping the last seven digits turns ticks back into whole seconds and truncates
                 // any fraction; 600000000 becomes "60".
-                ts2time = ts2time.Substring(0, ts2time.Length - 7);
+                timestamp = timestamp.Substring(0, timestamp.Length - 7);
                 updating = true;
-                textBox3.Text = ts2time;
+                textBox3.Text = timestamp;
                 updating = false;
             }
             catch (Exception )
